@@ -1,0 +1,147 @@
+using System;
+using Newtonsoft.Json;
+using System.Timers;
+using System.Net.Http;
+using System.Web.Http;
+using JinJiaApi;
+
+namespace ElevatorWebApi.Controllers
+{
+    /// <summary>
+    /// Every action is anonymous and only forwards to JinJia. Any exception becomes its ToString()
+    /// text in an otherwise normal response, so callers must tell a text body apart from report
+    /// data.
+    /// </summary>
+    public class JinJiaApiController : ApiController
+    {
+
+        [HttpGet]
+        [AllowAnonymous]
+        public object GetUseInfo()
+        {
+            try
+            {
+                 var result = JinJia.GetUseInfo(); 
+                return result;
+            }
+            catch (Exception e)
+            {
+                // The full exception text, stack trace included, is the response body.
+                return e.ToString();
+            }
+        }
+
+        [HttpGet]
+        [AllowAnonymous]
+        public object GetResourceInfo()
+        {
+            try
+            {
+                var result = JinJia.GetResourceInfo();
+                return result;
+            }
+            catch (Exception e)
+            {
+                return e.ToString();
+            }
+        }
+
+        [HttpGet]
+        [AllowAnonymous]
+        public object GetResourceTrend()
+        {
+            try
+            {
+                var result = JinJia.GetResourceTrend();
+                return result;
+            }
+            catch (Exception e)
+            {
+                return e.ToString();
+            }
+        }
+
+        [HttpGet]
+        [AllowAnonymous]
+        public object StorageTrend()
+        {
+            try
+            {
+                var result = JinJia.StorageTrend();
+                return result;
+            }
+            catch (Exception e)
+            {
+                return e.ToString();
+            }
+        }
+
+        [HttpGet]
+        [AllowAnonymous]
+        public object StorageAlarmInfo()
+        {
+            try
+            {
+                var result = JinJia.StorageAlarmInfo();
+                return result;
+            }
+            catch (Exception e)
+            {
+                return e.ToString();
+            }
+        }
+
+        [HttpGet]
+        [AllowAnonymous]
+        public object OperateLog()
+        {
+            try
+            {
+                var result = JinJia.OperateLog();
+                return result;
+            }
+            catch (Exception e)
+            {
+                return e.ToString();
+            }
+        }
+
+        [HttpPost]
+        [AllowAnonymous]
+        public object NetworkTrafficOut(string endTime, string beginTime)
+        {
+            try
+            {
+                var result = JinJia.NetworkTrafficOut(endTime, beginTime);
+                return result;
+            }
+            catch (Exception e)
+            {
+                return e.ToString();
+            }
+        }
+
+        [HttpPost]
+        [AllowAnonymous]
+        public object NetworkTrafficIn(string endTime, string beginTime)
+        {
+            try
+            {
+                var result = JinJia.NetworkTrafficIn(endTime, beginTime);
+                return result;
+            }
+            catch (Exception e)
+            {
+                return e.ToString();
+            }
+        }
+
+        /// <summary>
+        /// Static, so one value is shared by every request and controller instance. It starts as
+        /// null.
+        /// </summary>
+        public static String projectID = null;
+
+    }
+
+}

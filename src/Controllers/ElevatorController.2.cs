@@ -1,11 +1,7 @@
 using cn.jpush.api;
-using DataCenter;
-using Elevator.Utils;
 using GWServiceAPI.Net.Controllers;
 using GWServiceAPI.Net.LibClass;
 using GWServiceAPI.Net.Models;
-using Microsoft.Office.Interop.Excel;
-using Microsoft.Office.Interop.Word;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Data;
@@ -163,11 +159,6 @@ namespace ElevatorWebApi.Controllers
 
 			result = GWServiceAPI.Net.LibClass.ServerLib.GetDataTableSQL(sql);
 			return result;
-		}
-
-		private static string EscapeSqlValue(string value)
-		{
-			return value == null ? null : value.Replace("'", "''");
 		}
 
 		private static string CleanSqlName(string name)

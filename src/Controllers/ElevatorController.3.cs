@@ -223,20 +223,9 @@ namespace ElevatorWebApi.Controllers
             return dataResult;
         }
 
-        private static string SqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         private static string SqlName(string value)
         {
             return value == null ? null : Regex.Replace(value, @"[^\w.]", "");
-        }
-
-        private static string SqlNumber(string value)
-        {
-            long number;
-            return long.TryParse(value, out number) ? number.ToString() : "NULL";
         }
     }
 }

@@ -116,5 +116,10 @@ namespace ElevatorWebApi.Controllers
         {
             return value == null ? null : value.Replace("'", "''");
         }
+
+        private static void WriteLog(string message)
+        {
+            Common.Xlog(message + System.Environment.NewLine);
+        }
     }
 }

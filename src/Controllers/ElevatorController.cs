@@ -112,9 +112,10 @@ namespace ElevatorWebApi.Controllers
         }
         #endregion
 
-        private static string EscapeSqlValue(string value)
+        private static string EscapeSqlValue(dynamic value)
         {
-            return value == null ? null : value.Replace("'", "''");
+            string text = value;
+            return text == null ? null : text.Replace("'", "''");
         }
 
         private static void WriteLog(string message)

@@ -28,8 +28,9 @@ namespace ElevatorWebApi.Tests
 
         protected ApiTest()
         {
-            File.Delete(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "test.db"));
-            Sql(File.ReadAllText("schema.sql") + File.ReadAllText("users.sql"));
+            string folder = System.AppDomain.CurrentDomain.BaseDirectory;
+            File.Delete(Path.Combine(folder, "test.db"));
+            Sql(File.ReadAllText(Path.Combine(folder, "schema.sql")) + File.ReadAllText(Path.Combine(folder, "users.sql")));
         }
 
         protected static void Sql(string sql)

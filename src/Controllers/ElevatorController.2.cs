@@ -61,7 +61,11 @@ namespace ElevatorWebApi.Controllers
 
 			string tableName = data.tableName;
 			string Id = data.Id;
-			string sql = string.Format("select * from {0} where Id='{1}'", CleanSqlName(tableName), EscapeSqlValue(Id));
+			string sql = null;
+			if (DataTables.Contains(CleanSqlName(tableName), StringComparer.OrdinalIgnoreCase))
+			{
+				sql = string.Format("select * from {0} where Id='{1}'", CleanSqlName(tableName), EscapeSqlValue(Id));
+			}
 
 			result = GWServiceAPI.Net.LibClass.ServerLib.GetDataTableSQL(sql);
 			return result;
@@ -160,6 +164,10 @@ namespace ElevatorWebApi.Controllers
 			result = GWServiceAPI.Net.LibClass.ServerLib.GetDataTableSQL(sql);
 			return result;
 		}
+
+		//可按表名查询的数据表(不含账号表)
+		private static readonly string[] DataTables = { "Dt_MaintCo", "Dt_PropertyCo", "Dt_MaintPpl", "Dt_PropertyPpl", "Dt_GovPpl",
+			"Dt_Equip", "Dt_Fault", "Dt_Complaint", "Dt_MaintTsk", "Dt_PatrolTsk", "Dt_Document" };
 
 		private static string CleanSqlName(string name)
 		{

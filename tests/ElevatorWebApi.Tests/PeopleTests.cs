@@ -72,10 +72,11 @@ namespace ElevatorWebApi.Tests
         }
 
         [Fact]
-        public void GetTableDataByName_AnswersTheRowOrAnErrorForAnUnknownTable()
+        public void GetTableDataByName_AnswersTheRowOrAnErrorForAnUnknownOrAccountTable()
         {
             Assert.Equal("Sun", (string)Rows("get_dtTableDataByName", new { tableName = "Dt_GovPpl", Id = "10" }).Single()["Name"]);
             Assert.True((bool)Post("api/Elevator/get_dtTableDataByName", new { tableName = "Dt_Nothing", Id = "10" })["HasError"]);
+            Assert.True((bool)Post("api/Elevator/get_dtTableDataByName", new { tableName = "Dt_Account", Id = "1" })["HasError"]);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using Newtonsoft.Json;
 using System.Timers;
+using System.Net;
 using System.Net.Http;
 using System.Web.Http;
 using JinJiaApi;
@@ -8,9 +9,8 @@ using JinJiaApi;
 namespace ElevatorWebApi.Controllers
 {
     /// <summary>
-    /// Every action is anonymous and only forwards to JinJia. Any exception becomes its ToString()
-    /// text in an otherwise normal response, so callers must tell a text body apart from report
-    /// data.
+    /// Every action is anonymous and only forwards to JinJia. Any exception becomes an error
+    /// response (500) whose details follow the configured error detail policy.
     /// </summary>
     public class JinJiaApiController : ApiController
     {
@@ -26,8 +26,7 @@ namespace ElevatorWebApi.Controllers
             }
             catch (Exception e)
             {
-                // The full exception text, stack trace included, is the response body.
-                return e.ToString();
+                return Request.CreateErrorResponse(HttpStatusCode.InternalServerError, e);
             }
         }
 
@@ -42,7 +41,7 @@ namespace ElevatorWebApi.Controllers
             }
             catch (Exception e)
             {
-                return e.ToString();
+                return Request.CreateErrorResponse(HttpStatusCode.InternalServerError, e);
             }
         }
 
@@ -57,7 +56,7 @@ namespace ElevatorWebApi.Controllers
             }
             catch (Exception e)
             {
-                return e.ToString();
+                return Request.CreateErrorResponse(HttpStatusCode.InternalServerError, e);
             }
         }
 
@@ -72,7 +71,7 @@ namespace ElevatorWebApi.Controllers
             }
             catch (Exception e)
             {
-                return e.ToString();
+                return Request.CreateErrorResponse(HttpStatusCode.InternalServerError, e);
             }
         }
 
@@ -87,7 +86,7 @@ namespace ElevatorWebApi.Controllers
             }
             catch (Exception e)
             {
-                return e.ToString();
+                return Request.CreateErrorResponse(HttpStatusCode.InternalServerError, e);
             }
         }
 
@@ -102,7 +101,7 @@ namespace ElevatorWebApi.Controllers
             }
             catch (Exception e)
             {
-                return e.ToString();
+                return Request.CreateErrorResponse(HttpStatusCode.InternalServerError, e);
             }
         }
 
@@ -117,7 +116,7 @@ namespace ElevatorWebApi.Controllers
             }
             catch (Exception e)
             {
-                return e.ToString();
+                return Request.CreateErrorResponse(HttpStatusCode.InternalServerError, e);
             }
         }
 
@@ -132,7 +131,7 @@ namespace ElevatorWebApi.Controllers
             }
             catch (Exception e)
             {
-                return e.ToString();
+                return Request.CreateErrorResponse(HttpStatusCode.InternalServerError, e);
             }
         }
 

@@ -1,6 +1,8 @@
 using System.IO;
+using System.Net;
 using System.Net.Http;
 using System.Text;
+using System.Threading.Tasks;
 using System.Web.Http;
 using GWServiceAPI.Net.LibClass;
 using Newtonsoft.Json;
@@ -17,7 +19,7 @@ namespace ElevatorWebApi.Tests
     /// </summary>
     public abstract class ApiTest
     {
-        private static readonly HttpClient client = CreateClient();
+        protected static readonly HttpClient client = CreateClient();
 
         private static HttpClient CreateClient()
         {
@@ -31,6 +33,26 @@ namespace ElevatorWebApi.Tests
             string folder = System.AppDomain.CurrentDomain.BaseDirectory;
             File.Delete(Path.Combine(folder, "test.db"));
             Sql(File.ReadAllText(Path.Combine(folder, "schema.sql")) + File.ReadAllText(Path.Combine(folder, "users.sql")));
+        }
+
+        /// <summary>A server at the test's JinJiaUrl that answers each request with its own path and query.</summary>
+        protected static HttpListener Serve()
+        {
+            var listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:18090/");
+            listener.Start();
+            Task.Run(() =>
+            {
+                while (listener.IsListening)
+                {
+                    var context = listener.GetContext();
+                    var body = Encoding.UTF8.GetBytes(new JObject { ["asked"] = context.Request.Url.PathAndQuery }.ToString());
+                    context.Response.ContentType = "application/json";
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+            });
+            return listener;
         }
 
         protected static void Sql(string sql)

@@ -1,33 +1,11 @@
 using System.Net;
-using System.Text;
 using System.Threading.Tasks;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace ElevatorWebApi.Tests
 {
     public class JinJiaTests : ApiTest
     {
-        /// <summary>A JinJia server at the test's JinJiaUrl that answers each request with its own path and query.</summary>
-        private static HttpListener Serve()
-        {
-            var listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:18090/");
-            listener.Start();
-            Task.Run(() =>
-            {
-                while (listener.IsListening)
-                {
-                    var context = listener.GetContext();
-                    var body = Encoding.UTF8.GetBytes(new JObject { ["asked"] = context.Request.Url.PathAndQuery }.ToString());
-                    context.Response.ContentType = "application/json";
-                    context.Response.OutputStream.Write(body, 0, body.Length);
-                    context.Response.Close();
-                }
-            });
-            return listener;
-        }
-
         [Fact]
         public void Actions_AnswerTheServersData()
         {
@@ -51,9 +29,11 @@ namespace ElevatorWebApi.Tests
         }
 
         [Fact]
-        public void Action_AnswersTheExceptionTextWithNoServer()
+        public async Task Action_AnswersAnErrorWithoutTheExceptionTextWithNoServer()
         {
-            Assert.Contains("WebException", (string)Get("api/JinJiaApi/GetUseInfo"));
+            var response = await client.GetAsync("api/JinJiaApi/GetUseInfo");
+            Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+            Assert.DoesNotContain("WebException", await response.Content.ReadAsStringAsync());
         }
     }
 }

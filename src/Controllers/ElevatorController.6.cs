@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -169,9 +170,16 @@ namespace ElevatorWebApi.Controllers
             string id = json.Id;
             string addressUrl = json.addressUrl;
             string localName = json.localName;
-            //下载
+            //下载(仅http/https地址,保存到App_Data/Documents目录)
+            Uri address = new Uri(addressUrl);
+            if (address.Scheme != Uri.UriSchemeHttp && address.Scheme != Uri.UriSchemeHttps)
+            {
+                throw new HttpResponseException(HttpStatusCode.BadRequest);
+            }
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "App_Data", "Documents");
+            Directory.CreateDirectory(folder);
             WebClient wc = new WebClient();
-            wc.DownloadFile(addressUrl, localName);
+            wc.DownloadFile(address, Path.Combine(folder, Path.GetFileName(localName)));
             return null;
         }
         public static void DownLoad()

@@ -25,14 +25,13 @@ namespace ElevatorWebApi.Tests
         }
 
         [Fact]
-        public void GetDocumentFilet_SavesTheFileAtTheAddress()
+        public void GetDocumentFilet_SavesTheFileInTheDocumentsFolder()
         {
-            string source = Path.GetTempFileName(), target = Path.GetTempFileName();
-            File.WriteAllText(source, "manual text");
-            Post("api/Elevator/get_dtDocumentFilet", new { Id = "1", addressUrl = new System.Uri(source).AbsoluteUri, localName = target });
-            Assert.Equal("manual text", File.ReadAllText(target));
-            File.Delete(source);
+            string target = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "App_Data", "Documents", "manual.txt");
             File.Delete(target);
+            using (Serve())
+                Post("api/Elevator/get_dtDocumentFilet", new { Id = "1", addressUrl = "http://127.0.0.1:18090/manual.txt", localName = "manual.txt" });
+            Assert.Contains("/manual.txt", File.ReadAllText(target));
         }
     }
 }

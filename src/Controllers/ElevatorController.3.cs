@@ -71,6 +71,10 @@ namespace ElevatorWebApi.Controllers
                         {
                             strSQL = string.Format("select a.*,b.DeviceId,b.InstallAddr,b.LngLat from {0} a left join Dt_Equip b on a.EquipId=b.Id where b.PropId={1} and a.SubmitTime>='{2}' and a.SubmitTime<='{3}' order by a.SubmitTime desc", strTableName, strCompId, strDateStart, strDateEnd);
                         }
+                        else   //管理人员
+                        {
+                            strSQL = string.Format("select a.*,b.DeviceId,b.InstallAddr,b.LngLat from {0} a left join Dt_Equip b on a.EquipId=b.Id where a.SubmitTime>='{1}' and a.SubmitTime<='{2}' order by a.SubmitTime desc", strTableName, strDateStart, strDateEnd);
+                        }
                     }
                     else
                     {
@@ -81,6 +85,10 @@ namespace ElevatorWebApi.Controllers
                         else if (strAccountType.Equals("1"))   //物业
                         {
                             strSQL = string.Format("select a.*,b.DeviceId,b.InstallAddr,b.LngLat from {0} a left join Dt_Equip b on a.EquipId=b.Id where b.PropId={1} and a.SubmitTime>='{2}' order by a.SubmitTime desc", strTableName, strCompId, strDateStart);
+                        }
+                        else   //管理人员
+                        {
+                            strSQL = string.Format("select a.*,b.DeviceId,b.InstallAddr,b.LngLat from {0} a left join Dt_Equip b on a.EquipId=b.Id where a.SubmitTime>='{1}' order by a.SubmitTime desc", strTableName, strDateStart);
                         }
                     }
                 }
@@ -93,6 +101,10 @@ namespace ElevatorWebApi.Controllers
                     else if (strAccountType.Equals("1"))   //物业
                     {
                         strSQL = string.Format("select top 10 a.*,b.DeviceId,b.InstallAddr,b.LngLat from {0} a left join Dt_Equip b on a.EquipId=b.Id where b.PropId={1}  order by a.SubmitTime desc", strTableName, strCompId);
+                    }
+                    else   //管理人员
+                    {
+                        strSQL = string.Format("select top 10 a.*,b.DeviceId,b.InstallAddr,b.LngLat from {0} a left join Dt_Equip b on a.EquipId=b.Id order by a.SubmitTime desc", strTableName);
                     }
                 }
                 
@@ -160,6 +172,10 @@ namespace ElevatorWebApi.Controllers
                                 strSQL = string.Format("select a.*,b.CompAddr,b.LngLat from {0} a left join Dt_PropertyCo b on a.PropId=b.Id where a.PpId like '%{1}%' and a.CreateTime>='{2}' and a.CreateTime<='{3}' order by a.CreateTime desc", strTableName, strMaintPplId, strDateStart, strDateEnd);
                             }
                         }
+                        else   //管理人员
+                        {
+                            strSQL = string.Format("select a.*,b.CompAddr,b.LngLat from {0} a left join Dt_PropertyCo b on a.PropId=b.Id where a.CreateTime>='{1}' and a.CreateTime<='{2}' order by a.CreateTime desc", strTableName, strDateStart, strDateEnd);
+                        }
                     }
                     else
                     {
@@ -185,6 +201,10 @@ namespace ElevatorWebApi.Controllers
                             {
                                 strSQL = string.Format("select a.*,b.CompAddr,b.LngLat from {0} a left join Dt_PropertyCo b on a.PropId=b.Id where a.PpId like '%{1}%' and a.CreateTime>='{2}' order by a.CreateTime desc", strTableName, strMaintPplId, strDateStart);
                             }
+                        }
+                        else   //管理人员
+                        {
+                            strSQL = string.Format("select a.*,b.CompAddr,b.LngLat from {0} a left join Dt_PropertyCo b on a.PropId=b.Id where a.CreateTime>='{1}' order by a.CreateTime desc", strTableName, strDateStart);
                         }
                     }
                 }
@@ -213,6 +233,10 @@ namespace ElevatorWebApi.Controllers
                         {
                             strSQL = string.Format("select top 10 a.*,b.CompAddr,b.LngLat from {0} a left join Dt_PropertyCo b on a.PropId=b.Id where a.PpId like '%{1}%' order by a.CreateTime desc", strTableName, strMaintPplId);
                         }
+                    }
+                    else   //管理人员
+                    {
+                        strSQL = string.Format("select top 10 a.*,b.CompAddr,b.LngLat from {0} a left join Dt_PropertyCo b on a.PropId=b.Id order by a.CreateTime desc", strTableName);
                     }
                 }
 

@@ -111,6 +111,16 @@ namespace ElevatorWebApi.Controllers
                     ) c on 1=1", SqlText(PropId));
 
             }
+            else
+            {//管理人员
+                strSql = string.Format(@"select * from (
+                        select COUNT(1) as needNum from Dt_MaintTsk where Status = 0
+                    ) a left join(
+                        select COUNT(1) as dealNum from Dt_MaintTsk where Status = 1
+                    ) b on 1 = 1 left join(
+                          select COUNT(1) as finishNum from Dt_MaintTsk where Status = 2
+                    ) c on 1 = 1");
+            }
             WriteLog("根据权限获取任务完成信息:sql==" + strSql);
             dtResult = ServerLib.GetDataTableSQL(strSql);
 

@@ -61,6 +61,7 @@ namespace ElevatorWebApi.Tests
         [InlineData(-5, -2, "0", "1", "new")]
         [InlineData(-5, null, "0", "1", "done,new")]
         [InlineData(null, null, "1", "2", "done,new,old")]
+        [InlineData(-10, -5, "2", "", "old")]
         public void GetComplainList_TakesThePeriodOrTheNewest(int? begin, int? end, string accountType, string compId, string contents)
         {
             var rows = Rows("get_dtComplainList", new

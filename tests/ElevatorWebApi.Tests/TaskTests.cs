@@ -21,6 +21,7 @@ namespace ElevatorWebApi.Tests
         [InlineData("Dt_MaintTsk", "2026-12-01", "2026-12-05", "0", "1", "", "10", "2")]
         [InlineData("Dt_PatrolTsk", "2026-12-01", "undefined", "1", "0", "2", "", "4")]
         [InlineData("Dt_PatrolTsk", "", "", "1", "1", "", "21", "5")]
+        [InlineData("Dt_PatrolTsk", "", "", "2", "0", "", "", "5,4,6")]
         public void GetTaskDataList_FiltersByPeriodAccountAndUser(string tableData, string beginTime, string endTime,
             string accountType, string userType, string compId, string maintPplId, string ids)
         {
@@ -31,6 +32,7 @@ namespace ElevatorWebApi.Tests
         [Theory]
         [InlineData("0", "10", "", 1, 1, 1)]
         [InlineData("1", "", "20", 1, 0, 1)]
+        [InlineData("2", "", "", 1, 1, 1)]
         public void GetTaskSituation_CountsTasksByStatus(string accountType, string mpId, string ppId, int need, int deal, int finish)
         {
             var row = Rows("get_dtTaskSituation", new { accountType, MpId = mpId, PpId = ppId }).Single();

@@ -31,7 +31,7 @@ namespace ElevatorWebApi.Controllers
             var usr = new UserInfo
             {
                 UserName = user.UserName,
-                Role = user.IsAdministrator ? "管理员" : user.Role_List.FirstOrDefault().name,
+                Role = user.IsAdministrator ? "管理员" : user.Role_List.FirstOrDefault()?.name,
                 Remark = user.Remark
             };
 

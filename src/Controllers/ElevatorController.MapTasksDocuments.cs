@@ -163,8 +163,8 @@ namespace ElevatorWebApi.Controllers
         /// <returns></returns>
         public string getFileNameByRandom()
         {
-            string fileName = System.Guid.NewGuid().ToString("N");
-            System.Console.WriteLine("fileName=" + fileName);
+            string fileName = Guid.NewGuid().ToString("N");
+            Console.WriteLine("fileName=" + fileName);
             return fileName;
         }
 

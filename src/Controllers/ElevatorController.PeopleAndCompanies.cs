@@ -15,7 +15,7 @@ namespace ElevatorWebApi.Controllers
 {
 	public partial class ElevatorController : ApiAuthController
 	{
-		[HttpPostAttribute]//实时更新用户定位地址
+		[HttpPost]//实时更新用户定位地址
 		public object get_dtUserPoistion(JObject jb)
 		{
 			DataResult result = new DataResult();
@@ -36,12 +36,12 @@ namespace ElevatorWebApi.Controllers
 			}
 
 			WriteLog("实时更新用户定位:sql==" + sql);
-			result = GWServiceAPI.Net.LibClass.ServerLib.ExecuteSQL(sql);
+			result = ServerLib.ExecuteSQL(sql);
 			return result;
 		}
 
 
-		[HttpPostAttribute]
+		[HttpPost]
 		public object get_dtAccount(JObject jb)
 		{
 			DataResult result = new DataResult();
@@ -50,10 +50,10 @@ namespace ElevatorWebApi.Controllers
 			string userName = data.userName;
 			string sql = string.Format("select * from Dt_Account where UserName='{0}'", EscapeSqlValue(userName));
 
-			result = GWServiceAPI.Net.LibClass.ServerLib.GetDataTableSQL(sql);
+			result = ServerLib.GetDataTableSQL(sql);
 			return result;
 		}
-		[HttpPostAttribute]
+		[HttpPost]
 		public object get_dtTableDataByName(JObject jb)
 		{
 			DataResult result = new DataResult();
@@ -67,10 +67,10 @@ namespace ElevatorWebApi.Controllers
 				sql = string.Format("select * from {0} where Id='{1}'", CleanSqlName(tableName), EscapeSqlValue(Id));
 			}
 
-			result = GWServiceAPI.Net.LibClass.ServerLib.GetDataTableSQL(sql);
+			result = ServerLib.GetDataTableSQL(sql);
 			return result;
 		}
-		[HttpPostAttribute]//人员信息
+		[HttpPost]//人员信息
 		public object get_dtPinfor(JObject jb)
 		{
 			DataResult result = new DataResult();
@@ -92,11 +92,11 @@ namespace ElevatorWebApi.Controllers
 				sql = string.Format("select * from Dt_GovPpl where Id='{0}'", EscapeSqlValue(Id));
 			}
 
-			result = GWServiceAPI.Net.LibClass.ServerLib.GetDataTableSQL(sql);
+			result = ServerLib.GetDataTableSQL(sql);
 			return result;
 		}
 
-		[HttpPostAttribute]
+		[HttpPost]
 		public object get_dtPnameinfor(JObject jb)
 		{
 			DataResult result = new DataResult();
@@ -117,11 +117,11 @@ namespace ElevatorWebApi.Controllers
 			{
 				sql = string.Format("select * from Dt_GovPpl where Id='{0}'", EscapeSqlValue(Id));
 			}
-			result = GWServiceAPI.Net.LibClass.ServerLib.GetDataTableSQL(sql);
+			result = ServerLib.GetDataTableSQL(sql);
 			return result;
 		}
 
-		[HttpPostAttribute]
+		[HttpPost]
 		public object get_dtCompany(JObject jb)
 		{
 			DataResult result = new DataResult();
@@ -139,11 +139,11 @@ namespace ElevatorWebApi.Controllers
 				sql = string.Format("select * from Dt_PropertyCo where Id='{0}'", EscapeSqlValue(Id));
 			}
 
-			result = GWServiceAPI.Net.LibClass.ServerLib.GetDataTableSQL(sql);
+			result = ServerLib.GetDataTableSQL(sql);
 			return result;
 		}
 
-		[HttpPostAttribute]//按单位ID,获取下面的人员列表
+		[HttpPost]//按单位ID,获取下面的人员列表
 		public object get_dtCompanyPerson(JObject jb)
 		{
 			DataResult result = new DataResult();
@@ -161,7 +161,7 @@ namespace ElevatorWebApi.Controllers
 				sql = string.Format("select * from Dt_PropertyPpl where CompId='{0}' order by Name", EscapeSqlValue(Id));
 			}
 
-			result = GWServiceAPI.Net.LibClass.ServerLib.GetDataTableSQL(sql);
+			result = ServerLib.GetDataTableSQL(sql);
 			return result;
 		}
 

@@ -27,9 +27,9 @@ namespace ElevatorWebApi.Controllers
             string num = json.num;
             string MaintId = json.MaintId;
             string PropId = json.PropId;
-            string userType = json.accountType;
+            string accountType = json.accountType;
             string strSql = null;
-            if (userType.Equals("0"))
+            if (accountType.Equals("0"))
             {//运维人员查询
                 strSql = string.Format(@"select a.*,b.Content as faultContent,c.Content as complaintContent,d.CompName from Dt_Equip a 
                     left join (
@@ -43,7 +43,7 @@ namespace ElevatorWebApi.Controllers
                     ) c on a.Id=c.EquipId left join Dt_PropertyCo d on a.PropId=d.Id where a.MaintId={0} and d.Id is not null", SqlNumber(MaintId));
 
             }
-            else if (userType.Equals("1"))
+            else if (accountType.Equals("1"))
             {//物业人员
                 strSql = string.Format(@"select a.*,b.Content as faultContent,c.Content as complaintContent,d.CompName from Dt_Equip a 
                     left join (
@@ -86,11 +86,11 @@ namespace ElevatorWebApi.Controllers
             DataResult dtResult = new DataResult();
             dynamic json = jb;
             string num = json.num;
-            string MaintId = json.MpId;
-            string PropId = json.PpId;
-            string userType = json.accountType;
+            string MpId = json.MpId;
+            string PpId = json.PpId;
+            string accountType = json.accountType;
             string strSql = null;
-            if (userType.Equals("0"))
+            if (accountType.Equals("0"))
             {//运维人员查询
                 strSql = string.Format(@"select * from (
                         select COUNT(1) as needNum from Dt_MaintTsk where MpId like '%{0}%' and Status = 0
@@ -98,9 +98,9 @@ namespace ElevatorWebApi.Controllers
                         select COUNT(1) as dealNum from Dt_MaintTsk where MpId like '%{0}%' and Status = 1
                     ) b on 1 = 1 left join(
                           select COUNT(1) as finishNum from Dt_MaintTsk where MpId like '%{0}%' and Status = 2
-                    ) c on 1 = 1", SqlText(MaintId));
+                    ) c on 1 = 1", SqlText(MpId));
             }
-            else if (userType.Equals("1"))
+            else if (accountType.Equals("1"))
             {//物业人员
                 strSql = string.Format(@"select * from (
 	                    select COUNT(1) as needNum from Dt_PatrolTsk where PpId like '%{0}%' and Status=0
@@ -108,7 +108,7 @@ namespace ElevatorWebApi.Controllers
 	                    select COUNT(1) as dealNum from Dt_PatrolTsk where PpId like '%{0}%' and Status=1
                     ) b on 1=1 left join(
 	                    select COUNT(1) as finishNum from Dt_PatrolTsk where PpId like '%{0}%' and Status=2
-                    ) c on 1=1", SqlText(PropId));
+                    ) c on 1=1", SqlText(PpId));
 
             }
             else

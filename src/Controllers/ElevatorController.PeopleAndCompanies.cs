@@ -149,16 +149,16 @@ namespace ElevatorWebApi.Controllers
 			DataResult result = new DataResult();
 			dynamic data = jb;
 
-			string Id = data.CompId;
+			string CompId = data.CompId;
 			string type = data.Type;
 			string sql = null;
 			if (type == "0")
 			{
-				sql = string.Format("select * from Dt_MaintPpl where CompId='{0}' order by Name", EscapeSqlValue(Id));
+				sql = string.Format("select * from Dt_MaintPpl where CompId='{0}' order by Name", EscapeSqlValue(CompId));
 			}
 			else if (type == "1")
 			{
-				sql = string.Format("select * from Dt_PropertyPpl where CompId='{0}' order by Name", EscapeSqlValue(Id));
+				sql = string.Format("select * from Dt_PropertyPpl where CompId='{0}' order by Name", EscapeSqlValue(CompId));
 			}
 
 			result = ServerLib.GetDataTableSQL(sql);

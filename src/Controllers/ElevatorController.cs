@@ -17,8 +17,6 @@ namespace ElevatorWebApi.Controllers
         [HttpPost]
         public object get_userInfo(JObject jb)
         {
-            DataResult dt_result = new DataResult();
-
             dynamic json = jb;
             string loginName = json.name;
 

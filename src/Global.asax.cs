@@ -6,8 +6,6 @@ namespace ElevatorWebApi
     {
         protected void Application_Start()
         {
-            // Route and formatter setup in WebApiConfig.Register must run once, before the first
-            // request. Configure also finalizes the configuration after it returns.
             GlobalConfiguration.Configure(WebApiConfig.Register);
         }
     }

@@ -9,8 +9,6 @@ namespace ElevatorWebApi
         {
             // Web API 配置和服务
             config.MapHttpAttributeRoutes();
-            // With {action} in the template, the URL segment picks the method rather than the HTTP
-            // verb. Attribute routes are registered first and take precedence.
             config.Routes.MapHttpRoute(
                 name: "DefaultApi",
                 routeTemplate: "api/{controller}/{action}/{id}",

@@ -135,10 +135,6 @@ namespace ElevatorWebApi.Controllers
             }
         }
 
-        /// <summary>
-        /// Static, so one value is shared by every request and controller instance. It starts as
-        /// null.
-        /// </summary>
         public static String projectID = null;
 
     }

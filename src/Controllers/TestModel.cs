@@ -1,9 +1,5 @@
 namespace ElevatorWebApi.Controllers
 {
-    /// <summary>
-    /// Plain string-only data holder with no validation; every property starts null until set, so
-    /// JSON binding leaves absent fields null.
-    /// </summary>
     public class TestModel
     {
 

@@ -2,10 +2,6 @@ using System.Web;
 
 namespace ElevatorWebApi.Models
 {
-    /// <summary>
-    /// Every field is a string, including DispatchTime, so any date format is set by the caller.
-    /// JSON names follow these property spellings.
-    /// </summary>
     public class DispatchModel
     {
         public string TaskID { get; set; }

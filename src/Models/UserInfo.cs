@@ -2,9 +2,6 @@ using System.Web;
 
 namespace ElevatorWebApi.Models
 {
-    /// <summary>
-    /// All fields are plain strings, so Role is matched as text.
-    /// </summary>
     public class UserInfo
     {
         public string UserName { get; set; }

@@ -59,7 +59,7 @@ namespace ElevatorWebApi.Controllers
                     ) a union all select COUNT(b.Id) as one_num from (
                     select a.Id,b.EquipId from Dt_Equip a left join Dt_Complaint b on a.id=b.EquipId where b.EquipId is not null and a.MaintId='{0}' and b.SubmitTime<=DATEADD(WEEK,-3,GETDATE()) and b.SubmitTime>=DATEADD(WEEK,-4,GETDATE()) group by a.Id,b.EquipId
                     ) b
-                    ) d on 1=2 ", MaintId == null ? null : MaintId.Replace("'", "''"));
+                    ) d on 1=2 ", EscapeSqlValue(MaintId));
             }
             else if (accountType.Equals("1"))
             {
@@ -89,7 +89,7 @@ namespace ElevatorWebApi.Controllers
                     ) a union all select COUNT(b.Id) as one_num from (
                     select a.Id,b.EquipId from Dt_Equip a left join Dt_Complaint b on a.id=b.EquipId where b.EquipId is not null and a.PropId='{0}' and b.SubmitTime<=DATEADD(WEEK,-3,GETDATE()) and b.SubmitTime>=DATEADD(WEEK,-4,GETDATE()) group by a.Id,b.EquipId
                     ) b
-                    ) d on 1=2 ", PropId == null ? null : PropId.Replace("'", "''"));
+                    ) d on 1=2 ", EscapeSqlValue(PropId));
             }
             else
             {
